@@ -89,8 +89,11 @@ namespace WebApplication
 
             if(archivable != null)
             {
+                PropertyPrimaryKey = archivable.EntityPropertyPrimaryKey;
+                PropertyName = archivable.EntityPropertyName;
                 ArchiveMode = archivable.EntityArchiveMode;
                 IsIdentityKey = archivable.EntityIsIdentityKey;
+                PartialModePropertyList = archivable.EntityPartialModePropertyList;
             }
         }
 

@@ -103,7 +103,7 @@ namespace WebApplication.Base
                             else
                             {
                                 var htmldoc = new HtmlAgilityPack.HtmlDocument();
-                                htmldoc.OptionCheckSyntax = false;
+                                htmldoc.OptionCheckSyntax = true;
                                 htmldoc.LoadHtml(content);
 
                                 foreach (var parseError in htmldoc.ParseErrors)

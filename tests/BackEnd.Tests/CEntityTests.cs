@@ -20,7 +20,7 @@ namespace BackEnd.Tests
         public bool EntityIsIdentityKey { get { return true; } }
         public object EntityPropertyName { get { return "Name"; } }
         public enCOfflineArchiveMode EntityArchiveMode { get { return enCOfflineArchiveMode.Partial; } }
-        public object EntityPartialModePropertyList { get { return null; } }
+        public object EntityPartialModePropertyList { get { return "Name;Email"; } }
     }
 
     public class CUserAccess : CAttributeWebMethodAccessBase
@@ -109,6 +109,7 @@ namespace BackEnd.Tests
             var config = new CEntityArchivableConfiguration(new CArchivable());
             Assert.Equal(enCOfflineArchiveMode.Partial, config.ArchiveMode);
             Assert.True(config.IsIdentityKey);
+            Assert.Equal(new object[] { "UserID", "Name", "Name;Email" }, new[] { config.PropertyPrimaryKey, config.PropertyName, config.PartialModePropertyList });
             Assert.Equal(enCOfflineArchiveMode.None, new CEntityArchivableConfiguration(null).ArchiveMode);
 
             var archive = RoundTrip(new COfflineArchive { ArchiveTypeName = "User", DisplayName = "Users", ArchiveKey = "k", DataItem = "data", Created = new DateTime(2026, 1, 2) });

@@ -45,6 +45,7 @@ namespace BackEnd.Tests
             Assert.False(result.Success);
             Assert.Equal(new[] { "TagNotOpened", "AnchorAttributeTargetNotSpecified" },
                 result.Errors.Cast<CHtmlValidationParseError>().Select(x => x.Code));
+            Assert.Equal("TagNotClosed", Assert.IsType<CHtmlValidationParseError>(Assert.Single(Validate("<div>text</div><b>bold", false).Errors)).Code);
         }
 
         [Fact]
