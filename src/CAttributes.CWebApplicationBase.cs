@@ -68,7 +68,7 @@ namespace WebApplication.Base
 
         public T Apply()
         {
-            T ret = null; ret = null;
+            T ret = null;
             if(Method != null) { ret = Method(Argument); }
             return ret;
         }

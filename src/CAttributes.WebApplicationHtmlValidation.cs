@@ -56,13 +56,13 @@ namespace WebApplication.Base
                                 string startAngle = System.Text.RegularExpressions.Regex.Escape("<");
                                 string endAngle = System.Text.RegularExpressions.Regex.Escape(">");
                                 System.Text.RegularExpressions.Regex insideTag = new System.Text.RegularExpressions.Regex(string.Format("{0}({1}){2}", startAngle, "[^" + endAngle + "]+?", endAngle), System.Text.RegularExpressions.RegexOptions.Multiline | System.Text.RegularExpressions.RegexOptions.Compiled);
-                                var parallelResults = insideTag.Matches(content);
+                                var matches = insideTag.Matches(content);
                                 var cache = new System.Collections.Generic.Dictionary<string, CHtmlTagItem>();
-                                if (parallelResults != null)
+                                if (matches != null)
                                 {
-                                    foreach (var result in parallelResults)
+                                    foreach (Match result in matches)
                                     {
-                                        string match = (result as Match).Groups[1].Value.Trim();
+                                        string match = result.Groups[1].Value.Trim();
                                         if (!match.EndsWith("/"))
                                         //exclude self-contained tags e.g. <img ... />, <br/>, <hr/>, etc
                                         {
